@@ -4,18 +4,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using DAL.MyBase;
 using EnsinoBasico;
 using Gizmox.WebGUI.Common;
 using Gizmox.WebGUI.Forms;
-using InovarAlunos.EmbeddedResources;
-using InovarDal.DALIDENT;
-using InovarMais.Core.DataAccess;
-using InovarMais.Core.Web;
-using InovarServices.EnsinoBasico;
-using Service.Response;
+using GalmelioAlunos.EmbeddedResources;
+using GalmelioDal.DALIDENT;
+using MilaLia.Core.Web;
+using GalmelioServices.EnsinoBasico;
+using static StudentSender.Service.Response;
 using StudentSender.DTO;
-using InovarServices.GLOBAL_;
+using GalmelioServices.GLOBAL_;
 using ServiceStack.Text;
 using SubSonic;
 
@@ -152,7 +150,7 @@ namespace StudentSender
 			DG.Rows.Clear();
 			foreach (IdentAluno ident in idents)
 			{
-				int idx = DG.Rows.Add(new object[] { false, ident.NumeroProcesso, ident.Nome, true, true, true, "", InovarAlunos.EmbeddedResources.MyResources.GetIcon(MyResourcesIcons.btnDeleteRed_nh) });
+				int idx = DG.Rows.Add(new object[] { false, ident.NumeroProcesso, ident.Nome, true, true, true, "", GalmelioAlunos.EmbeddedResources.MyResources.GetIcon(MyResourcesIcons.btnDeleteRed_nh) });
 				DG.Rows[idx].Tag = new PickedStudent { Ident = ident, Habilitacoes = true, Percurso = true };
 			}
 		}

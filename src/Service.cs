@@ -18,7 +18,9 @@ using GalmelioServices.EnsinoBasico;
 using GalmelioServices.GLOBAL_;
 using GalmelioServices.IOStudentGalmelio;
 using RestSharp;
+using SubSonic;
 using ServiceStack.OrmLite;
+using ServiceStack;
 using ServiceStack.Text;
 using StudentSender.DTO;
 using System;
@@ -71,13 +73,14 @@ namespace StudentSender
             // an empty list, not null.
             if (listnuprocesso.Count == 0)
             { return new List<IdentAluno>(); }
-            // The query results are copied into a new list in the order the query returns them.
+            // The query results are copied into a new list in the order the query returns them,
+            // leaving out students whose enrolment of that year is already marked transferred.
             var query = tas.VerificaAlunos(listnuprocesso);
             var result = new List<IdentAluno>();
 
             foreach (var ident in query)
             {
-
+                if (_matriculasSrv.DaSituacaoAlunoSeTransferido(ident.Pk_IdentAluno, anoLetivo).PK_MatriculaTransferida == 0)
                 result.Add(ident);
 
             }
@@ -208,6 +211,7 @@ namespace StudentSender
                 snstudent.Matricula = rs.Matricula;
                 snstudent.Processo = item.Ident.NumeroProcesso.ToString();
                 snstudent.Nome = item.Ident.Nome;
+                snstudent.NIF = rs.NIF;
 
                 // Error stays empty on success or a null response. It is filled only when a
                 // response reports EntryRegisted false.
@@ -321,12 +325,12 @@ namespace StudentSender
 
                 // Only status 200 counts as delivered, and its deserialized body is returned as it
                 // is. Any other status becomes a failed response carrying RestSharp's
-                // ErrorMessage.
+                // ErrorMessage, or the status text when the destination answered.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     return response.Data;
                 }
-                return new ResponseX { EntryRegisted = false, Error = response.ErrorMessage };
+                return new ResponseX { EntryRegisted = false, Error = response.ErrorMessage ?? response.StatusDescription };
             }
             catch (Exception e)
             {
@@ -463,9 +467,9 @@ namespace StudentSender
         /// <returns></returns>
         public static Response GetURLs(string codEscola, string nomeEscola)
         {
-            // Posts to a fixed search endpoint, using a separate API key from the one used for
-            // sending students.
-            RestClient client = new RestClient("https://support-portal.example/api/appurl/search/");
+            // Posts to the search endpoint of the settings (the fixed one by default), using a
+            // separate API key from the one used for sending students.
+            RestClient client = new RestClient(AppSettings.Current.DirectoryUrl ?? "https://support-portal.example/api/appurl/search/");
             RestRequest request = new RestRequest(Method.POST);
             request.AddHeader("apikey", galnevex.Services.CredentialManager.Service.GetApiKey(ApiKeyKeys.STUDENTSENDER_APOIO_API.Id)?.Key);
             // Either code or name may be empty. The resend path passes only the code, and the app

@@ -5,7 +5,7 @@
  * in Tag, which the send and delete handlers read back. Rows count as successful only when Error
  * is empty and CodEscola is set; only the other rows can be ticked for resending or deleted.
  */
-using InovarMais.Core.Extensions;
+using MilaLia.Core.Extensions;
 using Enumerable = System.Linq.Enumerable;
 
 namespace StudentSender
@@ -17,12 +17,11 @@ namespace StudentSender
   using System.Linq;
   using System.ComponentModel;
   using Gizmox.WebGUI.Forms;
-  using InovarMais.Core.Web;
-  using InovarAlunos.Commons;
+  using MilaLia.Core.Web;
   using EnsinoBasico;
-  using InovarAlunos.EmbeddedResources;
-  using InovarDal.IdentOrmModel;
-  using InovarDal;
+  using GalmelioAlunos.EmbeddedResources;
+  using GalmelioDal.IdentOrmModel;
+  using GalmelioDal;
   using StudentSender.DTO;
   using System.Globalization;
   using Gizmox.WebGUI.Common;

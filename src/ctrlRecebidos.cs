@@ -11,9 +11,9 @@ using System.Linq;
 using EnsinoBasico;
 using Gizmox.WebGUI.Common.Resources;
 using Gizmox.WebGUI.Forms;
-using InovarAlunos.EmbeddedResources;
-using InovarMais.Core.Extensions;
-using InovarMais.Core.Web;
+using GalmelioAlunos.EmbeddedResources;
+using MilaLia.Core.Extensions;
+using MilaLia.Core.Web;
 using StudentSender.DTO;
 namespace StudentSender
 {
