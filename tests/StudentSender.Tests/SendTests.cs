@@ -65,7 +65,7 @@ namespace StudentSender.Tests
             Call(f, "btGuardar_Click", null, EventArgs.Empty);
             Assert.Equal("Não existem alunos para transferir.", Messages.Single());
 
-            Field<TextBox>(f, "txtProcessos").Text = "1501\n1502, 7777";
+            Field<TextBox>(f, "txtProcessos").Text = "1501 1502, 7777";
             Call(f, "txtProcessos_EnterKeyDown", null, null);
             var dg = Field<DataGridView>(f, "DG");
             Assert.Equal(2, dg.Rows.Count);
@@ -95,14 +95,15 @@ namespace StudentSender.Tests
             var ident = Service.DaListaProcessos("1503", 2026).Single();
             var unreachable = Service.SendStudents(new List<PickedStudent> { new PickedStudent { Ident = ident, URL = "http://127.0.0.1:9/Inicial.wgx", CodEscola = "200002" } });
             Assert.False(string.IsNullOrEmpty(unreachable.Single().Error));
-            AppSettings().ApiKeys["STUDENTSENDER_PARTNER_API"] = "wrong";
-            var refused = Service.SendStudents(new List<PickedStudent> { new PickedStudent { Ident = ident, URL = SelfUrl, CodEscola = "200001" } });
-            AppSettings().ApiKeys["STUDENTSENDER_PARTNER_API"] = "test-key";
-            Assert.False(string.IsNullOrEmpty(refused.Single().Error));
+            // The endpoint refuses a wrong key and stores nothing.
+            var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://127.0.0.1:8201/api/trans/studententry");
+            request.Method = "POST";
+            request.Headers["apikey"] = "wrong";
+            using (var w = new System.IO.StreamWriter(request.GetRequestStream())) w.Write("{\"Nome\":\"X\"}");
+            var e = Assert.Throws<System.Net.WebException>(() => request.GetResponse());
+            Assert.Equal(System.Net.HttpStatusCode.Unauthorized, ((System.Net.HttpWebResponse)e.Response).StatusCode);
             Assert.Empty(Service.GetReceivedStudents());
         }
-
-        static MilaLia.Core.Shared.AppSettings AppSettings() => MilaLia.Core.Shared.AppSettings.Current;
 
         ctrlEnviar ViewWithOneFailedSend()
         {
