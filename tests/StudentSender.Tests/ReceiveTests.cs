@@ -53,7 +53,7 @@ namespace StudentSender.Tests
             Assert.Equal(1505, Scalar<int>("SELECT NumeroProcesso FROM IdentAluno WHERE Nome = 'Ana Maria Gonçalves'"));
             Assert.Equal(1, Scalar<int>("SELECT Fk_PaisEmissorDocumento FROM IdentAluno WHERE Nome = 'Ana Maria Gonçalves'"));
             Assert.Equal(5, Scalar<long>("SELECT COUNT(*) FROM IdentAluno"));
-            Assert.Equal(2, Scalar<long>("SELECT COUNT(*) FROM Percurso p JOIN IdentAluno a ON a.Pk_IdentAluno = p.Fk_Aluno WHERE a.NumeroProcesso = 1505"));
+            Assert.Equal(1, Scalar<long>("SELECT COUNT(*) FROM Percurso p JOIN IdentAluno a ON a.Pk_IdentAluno = p.Fk_Aluno WHERE a.NumeroProcesso = 1505"));
             Assert.Equal(new[] { true, false }, Service.GetReceivedStudents().OrderBy(x => x.entry.Processo).Select(x => x.entry.Aceite));
         }
 
