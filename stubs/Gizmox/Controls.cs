@@ -1,6 +1,6 @@
 // Stand-in for the Visual WebGUI (Gizmox.WebGUI.Forms) controls the forms use: each is the
 // System.Windows.Forms control with only the members the forms set that WinForms lacks (web theme
-// names, borders drawn per side, drag flags, the grid's click event and the Enter key event).
+// names, borders drawn per side, drag flags, the grid's click event and row sizing, the Enter key event).
 using System;
 using System.Drawing;
 using Swf = System.Windows.Forms;
@@ -108,6 +108,17 @@ namespace Gizmox.WebGUI.Forms
         {
             RowTemplate = new DataGridViewRow();
             base.CellClick += (s, e) => CellClick?.Invoke(this, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
+        }
+
+        /// <summary>Makes the row as tall as its tallest text, wrapped to its column's width.</summary>
+        public new void AutoResizeRow(int rowIndex)
+        {
+            var row = Rows[rowIndex];
+            int height = RowTemplate.Height;
+            foreach (Swf.DataGridViewCell cell in row.Cells)
+                if (cell.Value is string text)
+                    height = Math.Max(height, Swf.TextRenderer.MeasureText(text, Font, new Size(cell.OwningColumn.Width, 0), Swf.TextFormatFlags.WordBreak).Height + 8);
+            row.Height = height;
         }
     }
 

@@ -28,6 +28,8 @@ namespace MilaLia.Core.Shared
         public string UserName { get; set; }
         public string ListenUrl { get; set; }
         public string DirectoryUrl { get; set; }
+        /// <summary>Students put in an empty database (file under db/).</summary>
+        public string SeedFile { get; set; } = "seed.sql";
         public Dictionary<string, string> ApiKeys { get; set; }
 
         public static AppSettings Current { get; set; }

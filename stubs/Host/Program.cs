@@ -56,7 +56,7 @@ namespace StudentSender.Host
             {
                 db.Execute(File.ReadAllText(Path.Combine(dir, "db", "schema.sql")));
                 if (db.ExecuteScalar<long>("SELECT COUNT(*) FROM IdentAluno") == 0)
-                    db.Execute(File.ReadAllText(Path.Combine(dir, "db", "seed.sql")));
+                    db.Execute(File.ReadAllText(Path.Combine(dir, "db", AppSettings.Current.SeedFile)));
             }
         }
     }
