@@ -118,8 +118,19 @@ namespace GalmelioDal.DALIDENT
 
 namespace GalmelioDal.IdentOrmModel
 {
+    /// <summary>Who created, changed and deleted a row, and when (DeletedOn set means deleted).</summary>
+    public class AuditedRecord
+    {
+        public string CreatedBy { get; set; }
+        public DateTime? CreatedOn { get; set; }
+        public string UpdatedBy { get; set; }
+        public DateTime? UpdatedOn { get; set; }
+        public string DeletedBy { get; set; }
+        public DateTime? DeletedOn { get; set; }
+    }
+
     /// <summary>A student this school sent (or tried to send) to another school.</summary>
-    public class SendedStudent
+    public class SendedStudent : AuditedRecord
     {
         public int Id { get; set; }
         public int IdAluno { get; set; }
@@ -134,16 +145,10 @@ namespace GalmelioDal.IdentOrmModel
         public string Habilitacoes { get; set; }
         public string Percurso { get; set; }
         public string Error { get; set; }
-        public string CreatedBy { get; set; }
-        public DateTime? CreatedOn { get; set; }
-        public string UpdatedBy { get; set; }
-        public DateTime? UpdatedOn { get; set; }
-        public string DeletedBy { get; set; }
-        public DateTime? DeletedOn { get; set; }
     }
 
     /// <summary>A student another school sent to this one, as posted to the endpoint.</summary>
-    public class ReceivedStudent
+    public class ReceivedStudent : AuditedRecord
     {
         public int Id { get; set; }
         public string CodEscolaOrigem { get; set; }
@@ -158,12 +163,6 @@ namespace GalmelioDal.IdentOrmModel
         public string Percurso { get; set; }
         public bool Aceite { get; set; }
         public bool Rejeitado { get; set; }
-        public string CreatedBy { get; set; }
-        public DateTime? CreatedOn { get; set; }
-        public string UpdatedBy { get; set; }
-        public DateTime? UpdatedOn { get; set; }
-        public string DeletedBy { get; set; }
-        public DateTime? DeletedOn { get; set; }
     }
 
     /// <summary>A student's enrolment in a school year; Situacao "TR" marks it transferred.</summary>
