@@ -116,11 +116,10 @@ namespace StudentSender
 				// Ticking the clicked row means the chosen school is always applied to it, along
 				// with any rows already ticked.
 				DG.Rows[e.RowIndex].Cells[dgtCheck.Index].Value = true;
-				using (var r = new JPesquisarEscola())
-				{
-					r.Populate(RecebeEscola);
-					r.ShowDialog();
-				}
+				// The web dialog returns at once; the search form disposes itself when it closes.
+				var r = new JPesquisarEscola();
+				r.Populate(RecebeEscola);
+				r.ShowDialog();
 			}
 		}
 

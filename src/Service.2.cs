@@ -246,7 +246,7 @@ namespace StudentSender
                 entry.Matricula = data.Matricula;
                 entry.Processo = p.Ident.NumeroProcesso.ToString();
                 entry.Nome = p.Ident.Nome;
-
+                entry.NIF = data.NIF;
 
                 entry.Error = "";
                 // A null response means the request returned 200 with a body that did not
@@ -300,16 +300,15 @@ namespace StudentSender
                 data.Processo = int.Parse(p.Processo);
                 data.NIF = p.NIF;
 
-                var school = GetURLs(p.CodEscola, "");
+                var school = GetURLs(p.CodEscola, "")?.Data?.FirstOrDefault(x => x.CodMISI == p.CodEscola);
 
+                // A code the search service does not know keeps the stored URL, code and name.
                 if (school != null)
-                    p.URL = school.Data.FirstOrDefault().URL;
-
-                // These lines read school.Data even when school is null, and FirstOrDefault on an
-                // empty Data list returns null, so a code the search service does not know throws
-                // here and stops the remaining students.
-                p.CodEscola = school.Data.FirstOrDefault().CodMISI;
-                p.Escola = school.Data.FirstOrDefault().SchoolName;
+                {
+                    p.URL = school.URL;
+                    p.CodEscola = school.CodMISI;
+                    p.Escola = school.SchoolName;
+                }
                 p.DataTransferencia = data.DataTransferencia;
                 p.Habilitacoes = data.Habilitacoes;
                 p.Percurso = data.Percurso;
@@ -327,11 +326,11 @@ namespace StudentSender
                 using (var db = DBFactory.OpenDbConnection())
                 {
                     db.Save(p, EnsinoBasico.SessionHelper.GetFromSession().User.Username);
+                    logToRegister.Add(p);
                 }
             }
 
-            // The resent rows are updated in place on the input list; the returned list is always
-            // empty.
+            // The resent rows are updated in place on the input list and returned.
             return logToRegister;
         }
         #endregion
@@ -419,12 +418,12 @@ namespace StudentSender
                 var response = client.Execute<ResponseX>(request);
 
                 // Any non-200 status, including a reachable server that rejects the body, is
-                // reported as not registered with the transport error text, which can be empty
+                // reported as not registered with the transport error text, or the status text
                 // when the failure was an HTTP status rather than a network error.
                 if (response.StatusCode == HttpStatusCode.OK)
                     return response.Data;
                 else
-                    return new ResponseX() { EntryRegisted = false, Error = response.ErrorMessage };
+                    return new ResponseX() { EntryRegisted = false, Error = response.ErrorMessage ?? response.StatusDescription };
 
             }
             catch (Exception e)
@@ -511,9 +510,9 @@ namespace StudentSender
 
         private static int GetLastProcess()
         {
-            // On an empty table MAX returns DBNull and the cast throws, so at least one student
-            // must already exist.
-            return (int)DB.Select("MAX(" + IdentAluno.Columns.NumeroProcesso + ")").From(IdentAluno.Schema).ExecuteDataSet().Tables[0].Rows[0][0] + 1;
+            // On an empty table MAX returns DBNull and numbering starts at 1.
+            var max = DB.Select("MAX(" + IdentAluno.Columns.NumeroProcesso + ")").From(IdentAluno.Schema).ExecuteDataSet().Tables[0].Rows[0][0];
+            return (max is DBNull ? 0 : (int)max) + 1;
         }
     }
 }

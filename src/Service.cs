@@ -272,13 +272,14 @@ namespace StudentSender
                 rs.Processo = int.Parse(item.Processo);
                 rs.NIF = item.NIF;
                 // The destination is looked up again by the stored school code, which refreshes
-                // URL, code and name. When the lookup returns null, the stored URL is used.
+                // URL, code and name. When no school has that code, the stored URL is used.
                 Response resp = GetURLs(item.CodEscola, string.Empty);
-                if (resp != null)
+                var school = resp?.Data?.FirstOrDefault(x => x.CodMISI == item.CodEscola);
+                if (school != null)
                 {
-                    item.URL = resp.Data.FirstOrDefault().URL;
-                    item.CodEscola = resp.Data.FirstOrDefault().CodMISI;
-                    item.Escola = resp.Data.FirstOrDefault().SchoolName;
+                    item.URL = school.URL;
+                    item.CodEscola = school.CodMISI;
+                    item.Escola = school.SchoolName;
                 }
                 item.DataTransferencia = rs.DataTransferencia;
                 item.Habilitacoes = rs.Habilitacoes;
@@ -299,7 +300,7 @@ namespace StudentSender
                     // The existing record is written back with the session username, holding the
                     // new date, payload fields and error.
                     Db.Save(item, SessionHelper.GetFromSession().User.Username);
-
+                    sended.Add(item);
                 }
             }
             return sended;
@@ -521,10 +522,9 @@ namespace StudentSender
         }
         private static int GetLastProcess()
         {
-            // Takes the maximum process number across all students, then casts it straight to
-            // Int32.
+            // Takes the maximum process number across all students, or 0 when there are none.
             var consult = DB.Select("MAX(" + IdentAluno.Columns.NumeroProcesso + ")").From(IdentAluno.Schema).ExecuteDataSet().Tables[0].Rows[0][0];
-            int intconsult = (Int32)consult;
+            int intconsult = consult is DBNull ? 0 : (Int32)consult;
             int nproc = intconsult + 1;
             return nproc;
         }

@@ -94,7 +94,7 @@ namespace StudentSender
 
         private void btAdd_Click(object sender, EventArgs e)
         {
-            using (JTransferir form = new JTransferir(RecebeAlunos)) form.ShowDialog();
+            new JTransferir(RecebeAlunos).ShowDialog();
         }
 
         void RecebeAlunos(List<PickedStudent> alunos)
@@ -173,7 +173,8 @@ namespace StudentSender
             var item = DG.CurrentRow.Tag as SendedStudent;
             if (item == null) return;
             Service.DeleteTransfer(item, EnsinoBasico.SessionHelper.GetFromSession().User.Username);
-            // Only the grid row is removed; the cached list keeps the entry until the next reload.
+            // The entry also leaves the cached list, so a later redraw does not bring it back.
+            lEntries.Remove(item);
             DG.Rows.Remove(DG.CurrentRow);
         }
 
@@ -312,7 +313,7 @@ namespace StudentSender
             this.DG.Name = "DG";
             this.DG.RowHeadersVisible = false;
             this.DG.RowTemplate.DefaultCellStyle.FormatProvider = new CultureInfo("pt-PT");
-            this.DG.SelectionMode = DataGridViewSelectionMode.FullColumnSelect;
+            this.DG.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.DG.Size = new Size(898, 441);
             this.DG.TabIndex = 0;
             this.DG.CellClick += new DataGridViewCellEventHandler(DG_CellClick);

@@ -127,10 +127,9 @@ namespace StudentSender
 
     private void btAdd_Click(object sender, EventArgs e)
     {
-      using (JTransferir f = new JTransferir(RecebeAlunos))
-      {
-        f.ShowDialog();
-      }
+      // The web dialog returns at once; JTransferir disposes itself when it ends.
+      JTransferir f = new JTransferir(RecebeAlunos);
+      f.ShowDialog();
     }
 
     /// <summary>

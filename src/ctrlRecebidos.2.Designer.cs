@@ -144,7 +144,7 @@ namespace StudentSender
 			this.DG.Name = "DG";
 			this.DG.RowHeadersVisible = false;
 			this.DG.RowTemplate.DefaultCellStyle.FormatProvider = new System.Globalization.CultureInfo("pt-PT");
-			this.DG.SelectionMode = Gizmox.WebGUI.Forms.DataGridViewSelectionMode.FullColumnSelect;
+			this.DG.SelectionMode = Gizmox.WebGUI.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.DG.Size = new System.Drawing.Size(989, 442);
 			this.DG.TabIndex = 0;
 			this.DG.CellClick += new Gizmox.WebGUI.Forms.DataGridViewCellEventHandler(DG_CellClick);

@@ -146,7 +146,7 @@ namespace StudentSender
             this.DG.Name = "DG";
             this.DG.RowHeadersVisible = false;
             this.DG.RowTemplate.DefaultCellStyle.FormatProvider = new System.Globalization.CultureInfo("pt-PT");
-            this.DG.SelectionMode = DataGridViewSelectionMode.FullColumnSelect;
+            this.DG.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.DG.Size = new System.Drawing.Size(989, 442);
             this.DG.TabIndex = 0;
             this.DG.CellClick += new DataGridViewCellEventHandler(this.DG_CellClick);

@@ -1,6 +1,7 @@
 // Stand-in for the Visual WebGUI (Gizmox.WebGUI.Forms) controls the forms use: each is the
 // System.Windows.Forms control with only the members the forms set that WinForms lacks (web theme
-// names, borders drawn per side, drag flags, the grid's click event and row sizing, the Enter key event).
+// names, borders drawn per side, drag flags, the grid's click event and row sizing, the Enter key event)
+// and the web dialog, which opens and returns at once.
 using System;
 using System.Drawing;
 using Swf = System.Windows.Forms;
@@ -11,6 +12,13 @@ namespace Gizmox.WebGUI.Forms
     {
         /// <summary>Name of the web theme template; kept, no look of its own here.</summary>
         public string CustomTemplate { get; set; }
+
+        /// <summary>Opens the form and returns at once, as a web dialog does; the form is disposed when it closes.</summary>
+        public new Swf.DialogResult ShowDialog()
+        {
+            Show();
+            return Swf.DialogResult.None;
+        }
     }
 
     public class UserControl : Swf.UserControl { }

@@ -67,8 +67,7 @@ namespace Gizmox.WebGUI.Forms
     public sealed class DataGridViewSelectionMode : EnumValue<Swf.DataGridViewSelectionMode>
     {
         DataGridViewSelectionMode(Swf.DataGridViewSelectionMode v) : base(v) { }
-        public static readonly DataGridViewSelectionMode FullRowSelect = new DataGridViewSelectionMode(Swf.DataGridViewSelectionMode.FullRowSelect),
-            FullColumnSelect = new DataGridViewSelectionMode(Swf.DataGridViewSelectionMode.FullColumnSelect);
+        public static readonly DataGridViewSelectionMode FullRowSelect = new DataGridViewSelectionMode(Swf.DataGridViewSelectionMode.FullRowSelect);
     }
 
     public sealed class DataGridViewTriState : EnumValue<Swf.DataGridViewTriState>

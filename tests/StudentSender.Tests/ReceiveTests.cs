@@ -55,6 +55,10 @@ namespace StudentSender.Tests
             Assert.Equal(5, Scalar<long>("SELECT COUNT(*) FROM IdentAluno"));
             Assert.Equal(1, Scalar<long>("SELECT COUNT(*) FROM Percurso p JOIN IdentAluno a ON a.Pk_IdentAluno = p.Fk_Aluno WHERE a.NumeroProcesso = 1505"));
             Assert.Equal(new[] { true, false }, Service.GetReceivedStudents().OrderBy(x => x.entry.Processo).Select(x => x.entry.Aceite));
+            // With no students at all, numbering starts at 1.
+            Exec("DELETE FROM IdentAluno");
+            Service.AcceptStudents(Service.GetReceivedStudents());
+            Assert.Equal(new[] { 1, 2 }, Service.DaListaProcessos("1 2", 2026).Select(x => x.NumeroProcesso).OrderBy(x => x));
         }
 
         [Fact]

@@ -60,8 +60,11 @@ namespace StudentSender.Tests
         [Fact]
         public void Transfer_is_recorded_and_sent_to_the_destination()
         {
-            var picked = new List<PickedStudent>();
-            var f = new JTransferir(l => picked = l);
+            // The dialogs return at once, as on the web; each stays open until it ends.
+            var view = new ctrlEnviar();
+            view.Populate();
+            Call(view, "btAdd_Click", null, EventArgs.Empty);
+            var f = Open<JTransferir>();
             Call(f, "btGuardar_Click", null, EventArgs.Empty);
             Assert.Equal("Não existem alunos para transferir.", Messages.Single());
 
@@ -69,17 +72,18 @@ namespace StudentSender.Tests
             Call(f, "txtProcessos_EnterKeyDown", null, null);
             var dg = Field<DataGridView>(f, "DG");
             Assert.Equal(2, dg.Rows.Count);
-            dg.Rows[0].Cells[0].Value = true;
-            Call(f, "RecebeEscola", Service.GetURLs("200001", "").Data.Single());
+            Call(f, "DG_CellClick", null, new DataGridViewCellEventArgs(Field<DataGridViewColumn>(f, "dgtCodEscola").Index, 0));
+            var search = Open<JPesquisarEscola>();
+            Field<TextBox>(search, "txtPesquisa").Text = "200001";
+            Call(search, "btPesquisar_Click", null, EventArgs.Empty);
+            Call(search, "DG_CellClick", null, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal("200001", dg.Rows[0].Cells[Field<DataGridViewColumn>(f, "dgtCodEscola").Index].Value);
             Call(f, "btGuardar_Click", null, EventArgs.Empty);
             // Row 2 has no school: asked to go on, then whether to change the enrolment.
             Assert.Equal(2, Questions.Count);
-            Assert.Equal(2, picked.Count);
             Assert.Equal(2, Scalar<long>("SELECT COUNT(*) FROM Matricula WHERE Situacao = 'TR' AND DataSituacao = '2027-01-15'"));
 
-            var view = new ctrlEnviar();
-            view.Populate();
-            Call(view, "RecebeAlunos", picked);
+            Assert.Equal(2, Field<DataGridView>(view, "DG").Rows.Count);
             var sent = Service.GetSendedStudents();
             Assert.Equal("", sent.Single(x => x.Processo == "1501").Error);
             Assert.False(string.IsNullOrEmpty(sent.Single(x => x.Processo == "1502").Error));
@@ -95,6 +99,9 @@ namespace StudentSender.Tests
             var ident = Service.DaListaProcessos("1503", 2026).Single();
             var unreachable = Service.SendStudents(new List<PickedStudent> { new PickedStudent { Ident = ident, URL = "http://127.0.0.1:9/Inicial.wgx", CodEscola = "200002" } });
             Assert.False(string.IsNullOrEmpty(unreachable.Single().Error));
+            // A destination that answers with an HTTP error status records its status text.
+            var notFound = Service.SendStudents(new List<PickedStudent> { new PickedStudent { Ident = ident, URL = "http://127.0.0.1:8201/none/Inicial.wgx", CodEscola = "200001" } });
+            Assert.Equal("Not Found", notFound.Single().Error);
             // The endpoint refuses a wrong key and stores nothing.
             var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://127.0.0.1:8201/api/trans/studententry");
             request.Method = "POST";
@@ -141,6 +148,12 @@ namespace StudentSender.Tests
             var received = Service.GetReceivedStudents().Single().entry;
             Assert.Equal("245000044", received.NIF);
             Assert.Null(received.Percurso);
+            // A school code the directory does not know, or none, keeps the stored destination and
+            // the batch goes on; the resent records come back.
+            Service.SendStudents(new[] { "999999", "" }.Select(c => new PickedStudent { Ident = Service.DaListaProcessos("1503", 2026).Single(), URL = "http://127.0.0.1:9/", CodEscola = c }).ToList());
+            var resent = Service.SendStudents(Service.GetSendedStudents().OrderByDescending(x => x.CodEscola).ToList());
+            Assert.Equal(3, resent.Count);
+            Assert.Equal(new[] { "999999", "" }, resent.Where(x => x.Error != "").Select(x => x.CodEscola));
         }
 
         [Fact]

@@ -69,6 +69,9 @@ namespace StudentSender.Tests
         protected static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
 
+        /// <summary>The last form of that kind that the program opened and that is still open.</summary>
+        protected static T Open<T>() => System.Windows.Forms.Application.OpenForms.OfType<T>().Last();
+
         protected static T Field<T>(object target, string name) =>
             (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
     }
