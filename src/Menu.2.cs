@@ -13,8 +13,8 @@ namespace StudentSender
 			InitializeComponent();
 		}
 
-		private ctrlEnviar myCrtlEnviar;
-		private ctrlRecebidos myCrtlRecebidos;
+		private ctrlEnviar myCtrlEnviar;
+		private ctrlRecebidos myCtrlRecebidos;
 
 		public void Populate()
 		{
@@ -28,30 +28,30 @@ namespace StudentSender
 			lblAlunosRecebidos.BackColor = System.Drawing.Color.Gray;
 			// Each view is created once and then kept; later clicks only toggle visibility and
 			// call Populate again, so their state persists between switches.
-			if (myCrtlEnviar == null)
+			if (myCtrlEnviar == null)
 			{
-				myCrtlEnviar = new ctrlEnviar();
-				myCrtlEnviar.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
-				pnlControl.Controls.Add(myCrtlEnviar);
+				myCtrlEnviar = new ctrlEnviar();
+				myCtrlEnviar.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
+				pnlControl.Controls.Add(myCtrlEnviar);
 			}
-			if (myCrtlRecebidos != null) myCrtlRecebidos.Visible = false;
-			myCrtlEnviar.Visible = true;
-			myCrtlEnviar.Populate();
+			if (myCtrlRecebidos != null) myCtrlRecebidos.Visible = false;
+			myCtrlEnviar.Visible = true;
+			myCtrlEnviar.Populate();
 		}
 
 		private void lblAlunosRecebidos_Click(object sender, EventArgs e)
 		{
 			lblAlunosEnviados.BackColor = System.Drawing.Color.Gray;
 			lblAlunosRecebidos.BackColor = System.Drawing.Color.FromArgb(4, 119, 146);
-			if (myCrtlRecebidos == null)
+			if (myCtrlRecebidos == null)
 			{
-				myCrtlRecebidos = new ctrlRecebidos();
-				myCrtlRecebidos.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
-				pnlControl.Controls.Add(myCrtlRecebidos);
+				myCtrlRecebidos = new ctrlRecebidos();
+				myCtrlRecebidos.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
+				pnlControl.Controls.Add(myCtrlRecebidos);
 			}
-			if (myCrtlEnviar != null) myCrtlEnviar.Visible = false;
-			myCrtlRecebidos.Visible = true;
-			myCrtlRecebidos.Populate();
+			if (myCtrlEnviar != null) myCtrlEnviar.Visible = false;
+			myCtrlRecebidos.Visible = true;
+			myCtrlRecebidos.Populate();
 		}
 
 		#region Designer

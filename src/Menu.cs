@@ -14,8 +14,8 @@ namespace StudentSender
 		/// Null until the sent tab is first chosen, then reused; the other view field follows the
 		/// same rule.
 		/// </summary>
-		private ctrlEnviar myCrtlEnviar;
-		private ctrlRecebidos myCrtlRecebidos;
+		private ctrlEnviar myCtrlEnviar;
+		private ctrlRecebidos myCtrlRecebidos;
 		private System.ComponentModel.IContainer components = null;
 
 		public Menu()
@@ -37,39 +37,39 @@ namespace StudentSender
 			lblAlunosEnviados.BackColor = System.Drawing.Color.FromArgb(4, 119, 146);
 			lblAlunosRecebidos.BackColor = System.Drawing.Color.Gray;
 
-			if (myCrtlEnviar == null)
+			if (myCtrlEnviar == null)
 			{
-				myCrtlEnviar = new ctrlEnviar();
-				myCrtlEnviar.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
-				pnlControl.Controls.Add(myCrtlEnviar);
+				myCtrlEnviar = new ctrlEnviar();
+				myCtrlEnviar.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
+				pnlControl.Controls.Add(myCtrlEnviar);
 			}
 			// The other view may not exist yet, so it is hidden only when it has been created.
-			if (myCrtlRecebidos != null)
+			if (myCtrlRecebidos != null)
 			{
-				myCrtlRecebidos.Visible = false;
+				myCtrlRecebidos.Visible = false;
 			}
-			myCrtlEnviar.Visible = true;
+			myCtrlEnviar.Visible = true;
 			// Populate runs on every switch, not only on creation, so returning to a tab refreshes
 			// its list.
-			myCrtlEnviar.Populate();
+			myCtrlEnviar.Populate();
 		}
 
 		private void lblAlunosRecebidos_Click(object sender, System.EventArgs e)
 		{
 			lblAlunosEnviados.BackColor = System.Drawing.Color.Gray;
 			lblAlunosRecebidos.BackColor = System.Drawing.Color.FromArgb(4, 119, 146);
-			if (myCrtlRecebidos == null)
+			if (myCtrlRecebidos == null)
 			{
-				myCrtlRecebidos = new ctrlRecebidos();
-				myCrtlRecebidos.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
-				pnlControl.Controls.Add(myCrtlRecebidos);
+				myCtrlRecebidos = new ctrlRecebidos();
+				myCtrlRecebidos.Dock = Gizmox.WebGUI.Forms.DockStyle.Fill;
+				pnlControl.Controls.Add(myCtrlRecebidos);
 			}
-			if (myCrtlEnviar != null)
+			if (myCtrlEnviar != null)
 			{
-				myCrtlEnviar.Visible = false;
+				myCtrlEnviar.Visible = false;
 			}
-			myCrtlRecebidos.Visible = true;
-			myCrtlRecebidos.Populate();
+			myCtrlRecebidos.Visible = true;
+			myCtrlRecebidos.Populate();
 		}
 
 		protected override void Dispose(bool disposing)

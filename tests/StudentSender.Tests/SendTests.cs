@@ -15,11 +15,11 @@ namespace StudentSender.Tests
         {
             var menu = new Menu();
             menu.Populate();
-            var enviar = Field<ctrlEnviar>(menu, "myCrtlEnviar");
+            var enviar = Field<ctrlEnviar>(menu, "myCtrlEnviar");
             Assert.True(enviar.Visible);
             Call(menu, "lblAlunosRecebidos_Click", null, EventArgs.Empty);
             Assert.False(enviar.Visible);
-            Assert.True(Field<ctrlRecebidos>(menu, "myCrtlRecebidos").Visible);
+            Assert.True(Field<ctrlRecebidos>(menu, "myCtrlRecebidos").Visible);
             Call(menu, "lblAlunosEnviados_Click", null, EventArgs.Empty);
             Assert.True(enviar.Visible);
         }
