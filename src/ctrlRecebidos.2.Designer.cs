@@ -124,7 +124,7 @@ namespace StudentSender
 			this.btReceber.Size = new System.Drawing.Size(148, 23);
 			this.btReceber.TabIndex = 1;
 			this.btReceber.Text = "Aceitar/Criar alunos";
-			this.btReceber.Click += new System.EventHandler(btEnviar_Click);
+			this.btReceber.Click += new System.EventHandler(btReceber_Click);
 			//
 			// DG
 			//

@@ -81,7 +81,7 @@ namespace StudentSender {
 			}
 		}
 
-		private void btEnviar_Click(object sender, EventArgs e) {
+		private void btReceber_Click(object sender, EventArgs e) {
 			List<ReceivedStudentDTO> selTransfers = new List<ReceivedStudentDTO>();
 			foreach (DataGridViewRow r in DG.Rows) {
 				// Every row is added with false in this column, so the cast to bool has a value to

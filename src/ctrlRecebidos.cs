@@ -94,7 +94,7 @@ namespace StudentSender
             }
         }
 
-        private void btEnviar_Click(object sender, EventArgs e)
+        private void btReceber_Click(object sender, EventArgs e)
         {
             var l = new List<ReceivedStudentDTO>();
             foreach (DataGridViewRow item in DG.Rows)

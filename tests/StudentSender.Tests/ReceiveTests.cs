@@ -48,7 +48,7 @@ namespace StudentSender.Tests
             view.Populate();
             var dg = Field<DataGridView>(view, "DG");
             foreach (System.Windows.Forms.DataGridViewRow r in dg.Rows) r.Cells[4].Value = true;
-            Call(view, "btEnviar_Click", null, EventArgs.Empty);
+            Call(view, "btReceber_Click", null, EventArgs.Empty);
             Assert.Equal("Foram aceites/criados 2 alunos.", Messages.Single());
             Assert.Equal(1505, Scalar<int>("SELECT NumeroProcesso FROM IdentAluno WHERE Nome = 'Ana Maria Gonçalves'"));
             Assert.Equal(1, Scalar<int>("SELECT Fk_PaisEmissorDocumento FROM IdentAluno WHERE Nome = 'Ana Maria Gonçalves'"));
