@@ -30,7 +30,6 @@ using System.Data.SqlClient;
 using System.Dynamic;
 using System.Linq;
 using System.Net;
-using static StudentSender.Service;
 
 namespace StudentSender
 {
@@ -52,20 +51,20 @@ namespace StudentSender
         public static List<IdentAluno> DaListaProcessos(string txt, int anoLetivo)
         {
             List<int> listnuprocesso = new List<int>();
-            TransferenciaAlunosService tas = new TransferenciaAlunosService();
+            TransferenciaAlunosService transferService = new TransferenciaAlunosService();
             // Splitting on these characters means "123; 456,abc" yields "123", "", "456" and
             // "abc". The empty and non-numeric pieces fail TryParse and are dropped.
-            var arrayOne = txt.Split(new char[] { ';', '.', ',', '-', '/', '\\', '_', ' ' });
-            MatriculasNovoLayoutService _matriculasSrv = new MatriculasNovoLayoutService();
+            var arrayProcessos = txt.Split(new char[] { ';', '.', ',', '-', '/', '\\', '_', ' ' });
+            MatriculasNovoLayoutService matriculasService = new MatriculasNovoLayoutService();
             //validar os alunos do txt
-            foreach (string item in arrayOne)
+            foreach (string item in arrayProcessos)
             {
                 int nu_processo = 0;
                 if (int.TryParse(item, out nu_processo))
                 {
                     // Numbers are not deduplicated here, so a number typed twice is added twice if
                     // it has not been transferred.
-                    if (!tas.VerificaAlunoJaTransferido(nu_processo))
+                    if (!transferService.VerificaAlunoJaTransferido(nu_processo))
                         listnuprocesso.Add(nu_processo);
                 }
             }
@@ -75,12 +74,12 @@ namespace StudentSender
             { return new List<IdentAluno>(); }
             // The query results are copied into a new list in the order the query returns them,
             // leaving out students whose enrolment of that year is already marked transferred.
-            var query = tas.VerificaAlunos(listnuprocesso);
+            var query = transferService.VerificaAlunos(listnuprocesso);
             var result = new List<IdentAluno>();
 
             foreach (var ident in query)
             {
-                if (_matriculasSrv.DaSituacaoAlunoSeTransferido(ident.Pk_IdentAluno, anoLetivo).PK_MatriculaTransferida == 0)
+                if (matriculasService.DaSituacaoAlunoSeTransferido(ident.Pk_IdentAluno, anoLetivo).PK_MatriculaTransferida == 0)
                 result.Add(ident);
 
             }
@@ -174,7 +173,7 @@ namespace StudentSender
             // payload.
             var escola = new EscolaService().Get_DadosEscola(1);
             List<SendedStudent> sended = new List<SendedStudent>();
-            ExportStudentsGalmelio efi = new ExportStudentsGalmelio();
+            var exportStudentService = new ExportStudentsGalmelio();
             foreach (var item in lStudents)
             {
                 ReceivedStudent rs = new ReceivedStudent();
@@ -183,15 +182,15 @@ namespace StudentSender
                 // Identity travels as XML and enrolment as JSON. Qualifications and school history
                 // are added only when the user ticked them, and stay null otherwise, both in the
                 // payload and in the saved row.
-                rs.Identificacao = efi.GenerateXMLIdent(item.Ident.Pk_IdentAluno);
-                rs.Matricula = efi.GenerateSchoolLevel(item.Ident.Pk_IdentAluno).ToJson();
+                rs.Identificacao = exportStudentService.GenerateXMLIdent(item.Ident.Pk_IdentAluno);
+                rs.Matricula = exportStudentService.GenerateSchoolLevel(item.Ident.Pk_IdentAluno).ToJson();
                 if (item.Habilitacoes)
                 {
-                    rs.Habilitacoes = efi.GetStudentHabilitations(item.Ident.Pk_IdentAluno).ToJson();
+                    rs.Habilitacoes = exportStudentService.GetStudentHabilitations(item.Ident.Pk_IdentAluno).ToJson();
                 }
                 if (item.Percurso)
                 {
-                    rs.Percurso = efi.GetCareer(item.Ident.Pk_IdentAluno).ToJson();
+                    rs.Percurso = exportStudentService.GetCareer(item.Ident.Pk_IdentAluno).ToJson();
                 }
                 rs.Nome = item.Ident.Nome;
                 rs.NomeEscolaOrigem = escola.NomeImpressao;
@@ -247,23 +246,23 @@ namespace StudentSender
             // current data, and the same SendedStudent objects are updated and saved again.
             var escola = new EscolaService().Get_DadosEscola(1);
             List<SendedStudent> sended = new List<SendedStudent>();
-            ExportStudentsGalmelio efi = new ExportStudentsGalmelio();
+            var exportStudentService = new ExportStudentsGalmelio();
             foreach (var item in lStudents)
             {
                 ReceivedStudent rs = new ReceivedStudent();
                 rs.CodEscolaOrigem = escola.CodigoEscola;
                 rs.DataTransferencia = DateTime.Now;
-                rs.Identificacao = efi.GenerateXMLIdent(item.IdAluno);
-                rs.Matricula = efi.GenerateSchoolLevel(item.IdAluno).ToJson();
+                rs.Identificacao = exportStudentService.GenerateXMLIdent(item.IdAluno);
+                rs.Matricula = exportStudentService.GenerateSchoolLevel(item.IdAluno).ToJson();
                 // Qualifications and history are resent only if the earlier record held them, so
                 // the user's first choice carries over.
                 if (!string.IsNullOrEmpty(item.Habilitacoes))
                 {
-                    rs.Habilitacoes = efi.GetStudentHabilitations(item.IdAluno).ToJson();
+                    rs.Habilitacoes = exportStudentService.GetStudentHabilitations(item.IdAluno).ToJson();
                 }
                 if (!string.IsNullOrEmpty(item.Percurso))
                 {
-                    rs.Percurso = efi.GetCareer(item.IdAluno).ToJson();
+                    rs.Percurso = exportStudentService.GetCareer(item.IdAluno).ToJson();
                 }
                 rs.Nome = item.Nome;
                 rs.NomeEscolaOrigem = escola.NomeImpressao;
@@ -442,8 +441,8 @@ namespace StudentSender
             public List<int> apps { get; set; }
         }
         /// <summary>
-        /// Lookup reply. Data holds the candidate schools, and the resend path uses only the first
-        /// entry.
+        /// Lookup reply. Data holds the candidate schools, and the resend path takes the one with the
+        /// stored code.
         /// </summary>
         public class Response
         {
@@ -477,8 +476,7 @@ namespace StudentSender
             // filter is fixed to the single id 4.
             var searchObj = new Search { codMISI = codEscola, schoolName = nomeEscola, apps = new List<int> { 4 } };
             request.AddJsonBody(searchObj);
-            var response = client.Execute<Response>(request).Data;
-            return response;
+            return client.Execute<Response>(request).Data;
         }
 
         private static bool CheckIfStudentExist(string nif, string nome, DateTime dataNascimento, string sexo)
@@ -523,10 +521,8 @@ namespace StudentSender
         private static int GetLastProcess()
         {
             // Takes the maximum process number across all students, or 0 when there are none.
-            var consult = DB.Select("MAX(" + IdentAluno.Columns.NumeroProcesso + ")").From(IdentAluno.Schema).ExecuteDataSet().Tables[0].Rows[0][0];
-            int intconsult = consult is DBNull ? 0 : (Int32)consult;
-            int nproc = intconsult + 1;
-            return nproc;
+            var max = DB.Select("MAX(" + IdentAluno.Columns.NumeroProcesso + ")").From(IdentAluno.Schema).ExecuteDataSet().Tables[0].Rows[0][0];
+            return (max is DBNull ? 0 : (int)max) + 1;
         }
 
     }
