@@ -46,32 +46,32 @@ namespace StudentSender
             var data = lEntries.FindAll(x => x.CreatedOn.HasValue && x.CreatedOn.Value.IsBetween(dtpInicio.Value, dtpFim.Value));
             // Failed entries are listed first, each group ordered by transfer date, so problems
             // sit at the top.
-            var passo1 = data.FindAll(x => !string.IsNullOrEmpty(x.Error)).OrderBy(x => x.DataTransferencia).ToList();
-            passo1.AddRange(data.FindAll(x => string.IsNullOrEmpty(x.Error)).OrderBy(x => x.DataTransferencia).ToList());
+            var lOrd = data.FindAll(x => !string.IsNullOrEmpty(x.Error)).OrderBy(x => x.DataTransferencia).ToList();
+            lOrd.AddRange(data.FindAll(x => string.IsNullOrEmpty(x.Error)).OrderBy(x => x.DataTransferencia).ToList());
             DG.RowsDefaultCellStyle.WrapMode = DataGridViewTriState.True;
-            foreach (SendedStudent item in passo1)
+            foreach (SendedStudent item in lOrd)
             {
                 // A row counts as successful only with no error and a destination school code; any
                 // other row is treated as failed.
                 bool bSuccessCall = string.IsNullOrEmpty(item.Error) && !string.IsNullOrEmpty(item.CodEscola);
-                List<string> nome = new List<string>();
-                nome.Add(item.Nome);
+                List<string> lInfo = new List<string>();
+                lInfo.Add(item.Nome);
                 #region detalhe
                 if (ckbDetalhe.Checked)
                 {
-                    nome.Add("");
-                    nome.Add("Data da transferência: " + item.DataTransferencia.To_ddmmyyyyhhmmss());
-                    nome.Add("Enviado para: " + item.CodEscola + " - " + item.Escola);
-                    nome.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(item.Habilitacoes) ? "Não" : "Sim"));
-                    nome.Add("Incluiu percurso: " + (string.IsNullOrEmpty(item.Percurso) ? "Não" : "Sim"));
-                    nome.Add("Registo criado a: " + item.CreatedOn.To_ddmmyyyyhhmmss(""));
+                    lInfo.Add("");
+                    lInfo.Add("Data da transferência: " + item.DataTransferencia.To_ddmmyyyyhhmmss());
+                    lInfo.Add("Enviado para: " + item.CodEscola + " - " + item.Escola);
+                    lInfo.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(item.Habilitacoes) ? "Não" : "Sim"));
+                    lInfo.Add("Incluiu percurso: " + (string.IsNullOrEmpty(item.Percurso) ? "Não" : "Sim"));
+                    lInfo.Add("Registo criado a: " + item.CreatedOn.To_ddmmyyyyhhmmss(""));
                 }
                 #endregion
                 // Failed rows get the delete icon; successful rows get none, and clicks on them
                 // are ignored in DG_CellClick.
                 AssemblyResourceHandle icon = MyResources.GetIcon(MyResourcesIcons.bullet_delete_16);
                 if (bSuccessCall) icon = null;
-                int newRow = DG.Rows.Add("", item.DataTransferencia.To_ddmmyyyyhhmmss(), item.Processo, string.Join(Environment.NewLine, nome), false, icon);
+                int newRow = DG.Rows.Add("", item.DataTransferencia.To_ddmmyyyyhhmmss(), item.Processo, string.Join(Environment.NewLine, lInfo), false, icon);
                 DG.Rows[newRow].Tag = item;
                 // Successful rows cannot be ticked, so only failed rows can be selected for
                 // resending.

@@ -6,7 +6,6 @@
  * is empty and CodEscola is set; only the other rows can be ticked for resending or deleted.
  */
 using MilaLia.Core.Extensions;
-using Enumerable = System.Linq.Enumerable;
 
 namespace StudentSender
 {

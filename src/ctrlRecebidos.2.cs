@@ -40,40 +40,40 @@ namespace StudentSender {
 			DG.RowsDefaultCellStyle.WrapMode = DataGridViewTriState.True;
 
 		foreach (var entrada in entradas) {
-			var indefinido = !string.IsNullOrEmpty(entrada.processo);
+			var alreadyAccepted = !string.IsNullOrEmpty(entrada.processo);
 				if (ckbAll.Checked) {
 				} else {
 					// With ckbAll unchecked, only rows without a processo are kept; rows with one
 					// appear only when ckbAll is checked.
-					if (!indefinido == ckbAll.Checked) continue;
+					if (!alreadyAccepted == ckbAll.Checked) continue;
 				}
 				if (!ckbRejeitados.Checked && entrada.entry.Rejeitado) continue;
 				// Matching ignores case and accents on both sides, so "jose" finds "JOSÉ".
 				if (!string.IsNullOrEmpty(txtPesquisa.Text) && 
 					!StringExt.StripAccents(entrada.entry.Nome.ToUpper()).Contains(StringExt.StripAccents(txtPesquisa.Text.ToUpper()))) continue;
-				List<string> trs = new List<string>();
-				trs.Add(entrada.entry.Nome);
-				trs.Add("");
-				trs.Add("Data da transferência: " + entrada.entry.DataTransferencia.To_ddmmyyyyhhmmss());
-				trs.Add("Enviado de: " + entrada.entry.CodEscolaOrigem + " - " + entrada.entry.NomeEscolaOrigem);
-                trs.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(entrada.entry.Habilitacoes) ? "Não" : "Sim"));
-                trs.Add("Incluiu percurso: " + (string.IsNullOrEmpty(entrada.entry.Percurso) ? "Não" : "Sim"));
-				trs.Add("Registo criado a: " + entrada.entry.CreatedOn.To_ddmmyyyyhhmmss(""));
-				trs.Add("Criado por transferência: " + (entrada.entry.Aceite ? "Sim" : "Não"));
+				List<string> lInfo = new List<string>();
+				lInfo.Add(entrada.entry.Nome);
+				lInfo.Add("");
+				lInfo.Add("Data da transferência: " + entrada.entry.DataTransferencia.To_ddmmyyyyhhmmss());
+				lInfo.Add("Enviado de: " + entrada.entry.CodEscolaOrigem + " - " + entrada.entry.NomeEscolaOrigem);
+                lInfo.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(entrada.entry.Habilitacoes) ? "Não" : "Sim"));
+                lInfo.Add("Incluiu percurso: " + (string.IsNullOrEmpty(entrada.entry.Percurso) ? "Não" : "Sim"));
+				lInfo.Add("Registo criado a: " + entrada.entry.CreatedOn.To_ddmmyyyyhhmmss(""));
+				lInfo.Add("Criado por transferência: " + (entrada.entry.Aceite ? "Sim" : "Não"));
 				var reject = MyResources.GetIcon(MyResourcesIcons.remove_16);
 				// Rejected or accepted entries get no icon, matching the early return in
 				// DG_CellClick.
 				if (entrada.entry.Rejeitado || entrada.entry.Aceite) reject = null;
 				int lineIndex = DG.Rows.Add(new object[] { "", entrada.entry.DataTransferencia.To_ddmmyyyyhhmmss(), entrada.processo,
-					string.Join(Environment.NewLine, trs), false, reject
+					string.Join(Environment.NewLine, lInfo), false, reject
 				});
 				// The accept and reject handlers read the DTO back from the row Tag.
 				DG.Rows[lineIndex].Tag = entrada;
 				DataGridViewCell cell = DG.Rows[lineIndex].Cells[dgtCheck.Index];
 				// Rows that already have a processo cannot be ticked, so only rows without one can
 				// be sent to AcceptStudents.
-				cell.ReadOnly = indefinido;
-				if (indefinido) {
+				cell.ReadOnly = alreadyAccepted;
+				if (alreadyAccepted) {
 					DG.Rows[lineIndex].Cells[dgtIndicator.Index].Style.BackColor = Color.Green;
 					DG.Rows[lineIndex].Cells[dgtIndicator.Index].Style.SelectionBackColor = Color.Green;
 				}

@@ -61,15 +61,15 @@ namespace StudentSender
                 {
                     continue;
                 }
-                var rows = new List<string>();
-                rows.Add(item.entry.Nome);
-                rows.Add("");
-                rows.Add("Data da transferência: " + item.entry.DataTransferencia.To_ddmmyyyyhhmmss());
-                rows.Add("Enviado de: " + item.entry.CodEscolaOrigem + " - " + item.entry.NomeEscolaOrigem);
-                rows.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(item.entry.Habilitacoes) ? "Não" : "Sim"));
-                rows.Add("Incluiu percurso: " + (string.IsNullOrEmpty(item.entry.Percurso) ? "Não" : "Sim"));
-                rows.Add("Registo criado a: " + item.entry.CreatedOn.To_ddmmyyyyhhmmss(""));
-                rows.Add("Criado por transferência: " + (item.entry.Aceite ? "Sim" : "Não"));
+                var lInfo = new List<string>();
+                lInfo.Add(item.entry.Nome);
+                lInfo.Add("");
+                lInfo.Add("Data da transferência: " + item.entry.DataTransferencia.To_ddmmyyyyhhmmss());
+                lInfo.Add("Enviado de: " + item.entry.CodEscolaOrigem + " - " + item.entry.NomeEscolaOrigem);
+                lInfo.Add("Incluiu habilitações: " + (string.IsNullOrEmpty(item.entry.Habilitacoes) ? "Não" : "Sim"));
+                lInfo.Add("Incluiu percurso: " + (string.IsNullOrEmpty(item.entry.Percurso) ? "Não" : "Sim"));
+                lInfo.Add("Registo criado a: " + item.entry.CreatedOn.To_ddmmyyyyhhmmss(""));
+                lInfo.Add("Criado por transferência: " + (item.entry.Aceite ? "Sim" : "Não"));
 
                 // The reject icon appears only on requests that are neither rejected nor accepted.
                 // DG_CellClick applies the same test before offering rejection.
@@ -80,7 +80,7 @@ namespace StudentSender
                 }
                 // Values follow the column order: indicator, date, file number, details text, an
                 // unticked check box and the reject icon.
-                object[] body = { "", item.entry.DataTransferencia.To_ddmmyyyyhhmmss(), item.processo, string.Join(Environment.NewLine, rows), false, icon };
+                object[] body = { "", item.entry.DataTransferencia.To_ddmmyyyyhhmmss(), item.processo, string.Join(Environment.NewLine, lInfo), false, icon };
                 int i = DG.Rows.Add(body);
                 DG.Rows[i].Tag = item;
                 // Already accepted rows cannot be ticked for acceptance again.
@@ -141,7 +141,7 @@ namespace StudentSender
         {
             // The Tag is replaced with the DTO returned by RejeitaPedido. The row text and
             // lEntries are not updated here.
-            DG.CurrentRow.Tag = Service.RejeitaPedido((DG.CurrentRow.Tag as ReceivedStudentDTO));
+            DG.CurrentRow.Tag = Service.RejeitaPedido(DG.CurrentRow.Tag as ReceivedStudentDTO);
             if (!ckbRejeitados.Checked)
             {
                 // When rejected requests are hidden, the row is removed directly instead of
