@@ -123,11 +123,11 @@ namespace StudentSender
 
             // Process numbers may be typed with any of these separators, e.g. "12;15 20" yields
             // 12, 15 and 20; tokens that are not integers are ignored.
-            string[] sepparators = { ";", ".", ",", "-", @"/", @"\", "_", " " };
-            string[] arrayProcesos = txt.Split(sepparators, StringSplitOptions.RemoveEmptyEntries);
+            string[] separators = { ";", ".", ",", "-", @"/", @"\", "_", " " };
+            string[] arrayProcessos = txt.Split(separators, StringSplitOptions.RemoveEmptyEntries);
             var serviceMatricula = new InovarServices.EnsinoBasico.MatriculasNovoLayoutService();
 
-            foreach (string p in arrayProcesos)
+            foreach (string p in arrayProcessos)
             {
                 int processo = 0;
                 bool result = int.TryParse(p, out processo);
